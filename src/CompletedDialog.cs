@@ -1,0 +1,6 @@
+/// <summary>
+/// Shown when a level is completed.
+/// </summary>
+public class CompletedDialog : DialogSingleton<CompletedDialog>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Shown when the generated level is completed.
+/// </summary>
+public class CompletedGeneratorDialog : DialogSingleton<CompletedGeneratorDialog>
+{
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class LevelData
+{
+    public int Id;
+    public int Diamonds;
+}

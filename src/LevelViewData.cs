@@ -1,0 +1,12 @@
+using System;
+
+/// <summary>
+/// A level as level select shows it, and the scene that plays it.
+/// </summary>
+[Serializable]
+public class LevelViewData
+{
+    public int Id;
+    public string Text;
+    public string Scene;
+}

@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// A skin as the shop and the lucky wheel show it.
+/// </summary>
+[Serializable]
+public class SkinViewData
+{
+    public int Id;
+    public int Price;
+    public Sprite Sprite;
+    public string Name;
+
+    public string GetName()
+    {
+        return Name;
+    }
+}
