@@ -98,6 +98,14 @@ public class LevelHelper : MonoBehaviour
 		CameraFollow.Instance.Target = player.transform;
 	}
 
+	// Restart: back to the start whether the player is alive or dead.
+	[Messenger.Handler("OnPlayerRespawnedImmediately")]
+	private void OnPlayerRespawnedImmediately()
+	{
+		isDead = true;
+		OnPlayerRespawned();
+	}
+
 	[Messenger.Handler("OnPaused")]
 	private void OnPaused()
 	{

@@ -28,6 +28,7 @@ public class MapGenerator : MonoBehaviour
 
 	private void Start ()
 	{
+		GenerateLabyrinth();
 	}
 
 	public void GenerateDungeon()
@@ -35,7 +36,7 @@ public class MapGenerator : MonoBehaviour
 		 
 		DTileMap dtileMap = new DTileMap(mapSizeX * 2 + 1, mapSizeY * 2 + 1);
 
-		int[,] mapArr = new int[mapSizeX * 2 + 1, mapSizeY * 2 + 1];
+		int[,] mapArr = new int[mapSizeX * noneXSize + mapSizeX * wallXSize + wallXSize, mapSizeY * noneYSize + mapSizeY * wallYSize + wallYSize];
 		
 		for (int i = 0; i < mapSizeY * 2 + 1; i++)
 		{

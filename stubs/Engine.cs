@@ -196,10 +196,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
+    public struct Scene { public string name { get; internal set; } }
 
     public static class SceneManager
     {
@@ -265,62 +262,32 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public class PointerEventData
-    {
-    }
+    public class PointerEventData { }
 
-    public class AxisEventData
-    {
-    }
+    public class AxisEventData { }
 
-    public interface IPointerDownHandler
-    {
-        void OnPointerDown(PointerEventData eventData);
-    }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
 
-    public interface IPointerUpHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
-    }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 
-    public interface IPointerEnterHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
+    public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
 
-    public interface IPointerExitHandler
-    {
-        void OnPointerExit(PointerEventData eventData);
-    }
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
 
-    public interface IMoveHandler
-    {
-        void OnMove(AxisEventData eventData);
-    }
+    public interface IMoveHandler { void OnMove(AxisEventData eventData); }
 }
 
 namespace UnityEngine.UI
 {
-    public class Text : MonoBehaviour
-    {
-        public string text { get; set; }
-    }
+    public class Text : MonoBehaviour { public string text { get; set; } }
 
-    public class Image : MonoBehaviour
-    {
-        public Sprite sprite { get; set; }
-    }
+    public class Image : MonoBehaviour { public Sprite sprite { get; set; } }
 
-    public class ScrollRect : MonoBehaviour
-    {
-        public float verticalNormalizedPosition { get; set; }
-    }
+    public class ScrollRect : MonoBehaviour { public float verticalNormalizedPosition { get; set; } }
 
     public class Slider : MonoBehaviour
     {
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
+        public class SliderEvent : UnityEvent<float> { }
 
         float current;
         public SliderEvent onValueChanged = new SliderEvent();

@@ -133,9 +133,7 @@ namespace CreativeSpore.SuperTilemapEditor
         public void SetTileData(int gridX, int gridY, uint tileData) => tiles[(gridX, gridY)] = tileData;
         public uint GetTileData(int gridX, int gridY) => tiles.TryGetValue((gridX, gridY), out uint data) ? data : uint.MaxValue;
 
-        public void UpdateMesh()
-        {
-        }
+        public void UpdateMesh() { }
     }
 }
 
@@ -143,10 +141,7 @@ namespace UnityEngine.Advertisements
 {
     public enum ShowResult { Failed, Skipped, Finished }
 
-    public class ShowOptions
-    {
-        public Action<ShowResult> resultCallback;
-    }
+    public class ShowOptions { public Action<ShowResult> resultCallback; }
 
     // No ad network here: no ad is ever ready unless a test's own call makes one ready and chooses
     // what showing it reports.

@@ -103,9 +103,7 @@ namespace UnityEngine
         }
     }
 
-    public class RectTransform : Transform
-    {
-    }
+    public class RectTransform : Transform { }
 
     public class MonoBehaviour : Component
     {
@@ -193,10 +191,7 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
     }
 
-    public static class AudioListener
-    {
-        public static float volume { get; set; } = 1;
-    }
+    public static class AudioListener { public static float volume { get; set; } = 1; }
 
     public class ParticleSystem : MonoBehaviour
     {
@@ -210,19 +205,11 @@ namespace UnityEngine
         public float rotation { get; set; }
     }
 
-    public class TextMesh : MonoBehaviour
-    {
-        public string text { get; set; }
-    }
+    public class TextMesh : MonoBehaviour { public string text { get; set; } }
 
-    public class Sprite : Object
-    {
-    }
+    public class Sprite : Object { }
 
-    public class AnimationClip : Object
-    {
-        public float length;
-    }
+    public class AnimationClip : Object { public float length; }
 
     public class Animation : MonoBehaviour
     {
@@ -233,18 +220,11 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute
-    {
-    }
+    public class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public class MultilineAttribute : Attribute
-    {
-    }
+    public class MultilineAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public class RequireComponent : Attribute
-    {
-        public RequireComponent(Type requiredComponent) { }
-    }
+    public class RequireComponent : Attribute { public RequireComponent(Type requiredComponent) { } }
 }
