@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// A cell of the maze grid: cells at odd coordinates are the maze's cells, those between them its
-/// walls.
-/// </summary>
+// A cell of the maze grid: cells at odd coordinates are the maze's cells, those between them its walls.
 public class Cell
 {
     private const int None = 0;

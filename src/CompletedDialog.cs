@@ -1,6 +1,4 @@
-/// <summary>
-/// Shown when a level is completed.
-/// </summary>
+// Shown when a level is completed.
 public class CompletedDialog : DialogSingleton<CompletedDialog>
 {
 }

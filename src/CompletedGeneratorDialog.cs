@@ -1,6 +1,4 @@
-/// <summary>
-/// Shown when the generated level is completed.
-/// </summary>
+// Shown when the generated level is completed.
 public class CompletedGeneratorDialog : DialogSingleton<CompletedGeneratorDialog>
 {
 }

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// A dungeon map: random rooms joined by corridors, with rock around them.
-/// </summary>
+// A dungeon map: random rooms joined by corridors, with rock around them.
 public class DTileMap
 {
     private const int Floor = 1;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// The player's saved progress and settings.
-/// </summary>
+// The player's saved progress and settings.
 [Serializable]
 public class Data
 {

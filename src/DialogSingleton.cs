@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The scene's one dialog of a kind, found even while it is hidden.
-/// </summary>
+// The scene's one dialog of a kind, found even while it is hidden.
 public class DialogSingleton<T> : MonoBehaviour where T : DialogSingleton<T>
 {
     private static T instance;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The one instance of a manager: found when first asked for and kept across scene loads.
-/// </summary>
+// The one instance of a manager: found when first asked for and kept across scene loads.
 public class ISSingleton<T> : MonoBehaviour where T : ISSingleton<T>
 {
     private static T instance;

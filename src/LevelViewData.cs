@@ -1,8 +1,6 @@
 using System;
 
-/// <summary>
-/// A level as level select shows it, and the scene that plays it.
-/// </summary>
+// A level as level select shows it, and the scene that plays it.
 [Serializable]
 public class LevelViewData
 {

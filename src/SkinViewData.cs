@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// A skin as the shop and the lucky wheel show it.
-/// </summary>
+// A skin as the shop and the lucky wheel show it.
 [Serializable]
 public class SkinViewData
 {
