@@ -40,7 +40,7 @@ public class Messenger
 								"Type mismatch! Event: " + eventName +
 								" Handler: " + eventHandle.handle +
 								" GameObject Listener: " + mono.name);
-							break;
+							continue;
 						}
 					
 						method.Invoke(eventHandle.handle, args);

@@ -8,7 +8,7 @@ public class SaveHelper
     public static void Save(string fileName, object savingObject)
     {
         var dataPath = Path.Combine(Application.persistentDataPath, fileName);
-        using (var fs = File.Open(dataPath, FileMode.OpenOrCreate))
+        using (var fs = File.Open(dataPath, FileMode.Create))
         {
             var bf = new BinaryFormatter();
             bf.Serialize(fs, savingObject);
