@@ -10,7 +10,7 @@ public class Messenger
 	{
 		class EventHandlerData
 		{
-			public bool playThenDisabled;
+			public bool playWhenDisabled;
 			public object handle;
 			public MethodInfo method;
 		}
@@ -28,7 +28,7 @@ public class Messenger
 
 				if (mono != null && !mono.Equals(null))
 				{
-					if (mono.gameObject.activeSelf || eventHandle.playThenDisabled)
+					if (mono.gameObject.activeSelf || eventHandle.playWhenDisabled)
 					{
 						
 						MethodInfo method = eventHandle.method;
@@ -54,7 +54,7 @@ public class Messenger
 			}
 		}
 
-		public void RegisterHandler(object handler, MethodInfo method, bool playThenDisabled = false)
+		public void RegisterHandler(object handler, MethodInfo method, bool playWhenDisabled = false)
 		{
 			foreach (EventHandlerData data in eventHandlers)
 			{
@@ -68,11 +68,11 @@ public class Messenger
 			{
 				handle = handler,
 				method = method,
-				playThenDisabled = playThenDisabled
+				playWhenDisabled = playWhenDisabled
 			});
 		}
 
-		public void UnregiserHandler(object handler, MethodInfo method)
+		public void UnregisterHandler(object handler, MethodInfo method)
 		{
 			foreach (EventHandlerData data in eventHandlers)
 			{
@@ -93,7 +93,7 @@ public class Messenger
 	{
 	}
 
-	public static void Register(string eventName, Action action, bool playThenDisabled = false)
+	public static void Register(string eventName, Action action, bool playWhenDisabled = false)
 	{
 		if (!eventsHashtable.ContainsKey(eventName))
 		{
@@ -102,7 +102,7 @@ public class Messenger
 		}
 
 		GameEvent s = (GameEvent) eventsHashtable[eventName];
-		s.RegisterHandler(action.Target, action.Method, playThenDisabled);
+		s.RegisterHandler(action.Target, action.Method, playWhenDisabled);
 	}
 
 	public static void Unregister(string eventName, Action action)
@@ -113,7 +113,7 @@ public class Messenger
 		}
 
 		GameEvent s = (GameEvent) eventsHashtable[eventName];
-		s.UnregiserHandler(action.Target, action.Method);
+		s.UnregisterHandler(action.Target, action.Method);
 	}
 
 	public static void Invoke(string eventName, params object[] args)
@@ -132,7 +132,7 @@ public class Messenger
 		s.Invoke(args);
 	}
 
-	static BindingFlags bingingFlags = BindingFlags.Public
+	static BindingFlags bindingFlags = BindingFlags.Public
 	                                   | BindingFlags.NonPublic
 	                                   | BindingFlags.Instance
 	                                   | BindingFlags.Static
@@ -142,20 +142,20 @@ public class Messenger
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public class Handler : Attribute
 	{
-		public Handler(string eventNameName, bool playThenDisabled = false)
+		public Handler(string eventName, bool playWhenDisabled = false)
 		{
-			EventName = eventNameName;
-			PlayThenDisabled = playThenDisabled;
+			EventName = eventName;
+			PlayWhenDisabled = playWhenDisabled;
 		}
 
 		public string EventName { get; set; }
-		public bool PlayThenDisabled { get; set; }
+		public bool PlayWhenDisabled { get; set; }
 	}
 
 	public static void RegisterAll(object handler)
 	{
 		
-		MethodInfo[] methods = handler.GetType().GetMethods(bingingFlags);
+		MethodInfo[] methods = handler.GetType().GetMethods(bindingFlags);
 		foreach (MethodInfo method in methods)
 		{
 			Handler[] attributes;
@@ -172,7 +172,7 @@ public class Messenger
 					}
 
 					GameEvent s = (GameEvent) eventsHashtable[eventName];
-					s.RegisterHandler(handler, method, attribute.PlayThenDisabled);
+					s.RegisterHandler(handler, method, attribute.PlayWhenDisabled);
 				}
 		}
 	}
