@@ -23,7 +23,7 @@ public class MapGenerator : MonoBehaviour
 	private Cell[,] cells;
 
 	private readonly List<Cell> endCells = new List<Cell>();
-	private readonly Stack<Cell> avalibleCells = new Stack<Cell>();
+	private readonly Stack<Cell> availableCells = new Stack<Cell>();
 
 
 	private void Start ()
@@ -44,13 +44,13 @@ public class MapGenerator : MonoBehaviour
 			{
 				if (dtileMap.GetTileAt(j, i) == 1)
 				{
-					Cell o = new Cell() {X = j, Y = i, Type = None };
-					Fill(mapArr, o);
+					Cell cell = new Cell() {X = j, Y = i, Type = None };
+					Fill(mapArr, cell);
 				} 
 				else
 				{
-					Cell o = new Cell() {X = j, Y = i, Type = Wall };
-					Fill(mapArr, o);
+					Cell cell = new Cell() {X = j, Y = i, Type = Wall };
+					Fill(mapArr, cell);
 				}
 			}
 		}
@@ -82,24 +82,24 @@ public class MapGenerator : MonoBehaviour
 		// Generate original tree
 		do
 		{
-			Cell[] nbs = currentCell.GetCells();
+			Cell[] neighbours = currentCell.GetCells();
 			currentCell.Used = true;
 			currentCell.Type = None;
 			
-			if (nbs != null)
+			if (neighbours != null)
 			{
-				avalibleCells.Push(currentCell);
+				availableCells.Push(currentCell);
 				
 				// Choose a random unused neighbour, remove the wall that
 				// connects them, with them being the now current cell
-				Cell nextCell = nbs[UnityEngine.Random.Range(0, nbs.Length)];
+				Cell nextCell = neighbours[UnityEngine.Random.Range(0, neighbours.Length)];
 				RemoveWall(currentCell, nextCell);
 				currentCell = nextCell;
 			}
-			else if (avalibleCells.Count > 0)
+			else if (availableCells.Count > 0)
 			{
 				// Hit a dead end. Restart at an available cell
-				currentCell = avalibleCells.Pop();
+				currentCell = availableCells.Pop();
 			}
 		} while (UnusedCell() > 0);
 		
@@ -110,17 +110,17 @@ public class MapGenerator : MonoBehaviour
 		{
 			for (int j = 1; j < mapSizeY * 2; j++)
 			{
-				Cell o = cells[i, j];
+				Cell cell = cells[i, j];
 
 
-				if (o.Left.Type == Wall && o.Right.Type == Wall && UnityEngine.Random.value < pitProbabilityX)
+				if (cell.Left.Type == Wall && cell.Right.Type == Wall && UnityEngine.Random.value < pitProbabilityX)
 				{
-					o.Type = None;
+					cell.Type = None;
 				}
 
-				else if (o.Up.Type == Wall && o.Down.Type == Wall && UnityEngine.Random.value < pitProbabilityY)
+				else if (cell.Up.Type == Wall && cell.Down.Type == Wall && UnityEngine.Random.value < pitProbabilityY)
 				{
-					o.Type = None;
+					cell.Type = None;
 				}
 			}
 			
@@ -204,9 +204,8 @@ public class MapGenerator : MonoBehaviour
 
 	public void RemoveWall(Cell first, Cell second)
 	{
-		Cell fSecond = cells[((first.X + second.X) / 2),
-					   (int) ((first.Y + second.Y) / 2)];
-		fSecond.Type = None;
+		Cell wall = cells[(first.X + second.X) / 2, (first.Y + second.Y) / 2];
+		wall.Type = None;
 	}
 
 	public void PaintMap(int[,] map, int offset)
@@ -219,7 +218,7 @@ public class MapGenerator : MonoBehaviour
 		{
 			for (int j = 0; j < map.GetLength(1); j++)
 			{
-				if (map[i, j] == 1)
+				if (map[i, j] == Wall)
 				{
 					tilemap.SetTileData(i, j, data.BuildData());
 				}
