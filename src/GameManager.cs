@@ -160,20 +160,20 @@ public class GameManager : ISSingleton<GameManager>
     // Looking for a SkinViewData object by given skinId
     public static SkinViewData FindSkinViewDataById(int skinId)
     {
-        SkinViewData skinData = null;
+        SkinViewData skinViewData = null;
 
-        foreach (var td in Instance._skins)
+        foreach (var viewData in Instance._skins)
         {
-            if (td.Id != skinId)
+            if (viewData.Id != skinId)
             {
                 continue;
             }
 
-            skinData = td;
+            skinViewData = viewData;
             break;
         }
 
-        return skinData;
+        return skinViewData;
     }
 
     // Looking for a LevelViewData object by given levelId
@@ -229,18 +229,18 @@ public class GameManager : ISSingleton<GameManager>
 
     private void Awake()
     {
-        var safeData = SaveHelper.Load<Data>(SaveFileName, /*default*/ data);
+        var savedData = SaveHelper.Load<Data>(SaveFileName, /*default*/ data);
         
         foreach (LevelData ld in data.Levels)
         {
-            if (safeData.FindLevelDataById(ld.Id) != null)
+            if (savedData.FindLevelDataById(ld.Id) != null)
             {
                 continue;
             }
-            safeData.Levels.Add(new LevelData() { Id = ld.Id});
+            savedData.Levels.Add(new LevelData() { Id = ld.Id});
         }
 
-        data = safeData;
+        data = savedData;
         print("Skins Avalible: " + FreeSkins);
         
         if (data.segmentId == -1)

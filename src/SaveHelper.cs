@@ -15,7 +15,7 @@ public class SaveHelper
         }
     }
 
-    // Simple load operation with defauilt value
+    // Simple load operation with default value
     public static T Load<T>(string fileName, object defaultObject)
     {
 
@@ -28,7 +28,7 @@ public class SaveHelper
             using (var fs = File.Open(dataPath, FileMode.Open))
             {
                 var bf = new BinaryFormatter();
-                result = (T) bf.Deserialize(fs);
+                result = bf.Deserialize(fs);
             }
         }
         else
